@@ -80,6 +80,8 @@ public class CameraShake : MonoBehaviour
             Shaking = true;
         }
         ShakeMe ();
-        OutOfContextShake ();
+        if (EnableOutOfContextShake) {
+            OutOfContextShake ();
+        }
     }
 }

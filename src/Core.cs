@@ -202,6 +202,7 @@ public class Core : MonoBehaviour
         // available pool.
         if (DestroyedModules == 3)
         {
+            RoomController.RoomAvailable = false;
             GameManager.DestroyCore(this);
             expInst.SetActive (true);
             expInst.transform.position = transform.position;

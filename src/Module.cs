@@ -35,8 +35,6 @@ public class Module : MonoBehaviour
         // The countdown pauses during a repair minigame.
         if (IsBreaking && !isUnderRepair)
         {
-            // breakingTime is never reset, so a module broken again resumes from the time left
-            // before.
             breakingTime -= Time.deltaTime;
 
             if (breakingTime <= 0)
@@ -49,6 +47,8 @@ public class Module : MonoBehaviour
     public void Break()
     {
         IsBreaking = true;
+        // Each break counts down from the start again.
+        breakingTime = BreakingTimeDefault;
         ModuleAnimator.SetBool("IsBreaking", IsBreaking);
     }
 

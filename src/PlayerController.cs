@@ -198,4 +198,12 @@ public class PlayerController : MonoBehaviour
             grounded = true;
         }
     }
+
+    void OnCollisionExit2D(Collision2D collision)
+    {
+        if (collision.transform.tag == "Ground")
+        {
+            grounded = false;
+        }
+    }
 }

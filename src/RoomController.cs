@@ -51,9 +51,9 @@ public class RoomController : MonoBehaviour
 
     private void Update()
     {
-        // While the room is unavailable this runs every frame: players are moved to the spawn
-        // point, tools are set to respawn, and the manager's DestroyRoom is called each time.
-        if (RoomAvailable == false)
+        // Once, when the room becomes unavailable: players are moved to the spawn point and tools
+        // are set to respawn; the solid collider below marks the room as sealed.
+        if (RoomAvailable == false && BoxRoomCollider2D.isTrigger)
         {
             if (Players.Count != 0)
             {
@@ -72,7 +72,6 @@ public class RoomController : MonoBehaviour
                 }
             }
 
-            GameManager.DestroyRoom();
             // Turning off the trigger makes the room solid, so players can no longer walk into it.
             BoxRoomCollider2D.isTrigger = false;
 

@@ -11,6 +11,8 @@ public class UIManager : MonoBehaviour
     public GameObject LosePanel;
     public GameObject PageGuide1;
     public GameObject PageGuide2;
+    public Slider VolumeSlider;
+    public AudioMixer AudioMixer;
 
     Scene currentScene;
 
@@ -99,7 +101,7 @@ public class UIManager : MonoBehaviour
 
     public void SetVolume()
     {
-
+        AudioMixer.SetFloat("Volume", VolumeSlider.value);
     }
 
     public void GameOver()
