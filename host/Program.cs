@@ -55,7 +55,7 @@ public static class Program
                     EngineHost.PressKey(Enum.Parse<KeyCode>(words[1]));
                     break;
                 case "frames 1":
-                    for (int i = int.Parse(words[1]); i > 0 && !EngineHost.QuitCalled; i--)
+                    for (int i = int.Parse(words[1]); i > 0; i--)
                     {
                         EngineHost.RunFrame();
                     }
