@@ -8,7 +8,7 @@ using System.Globalization;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezeRotation = 4 }
 
     /// <summary>
     /// No simulation: keeps its velocity and constraints, and nothing moves or falls by itself.

@@ -59,15 +59,6 @@ namespace UnityEngine
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 
-        public Vector3 normalized
-        {
-            get
-            {
-                float length = Distance(this, zero);
-                return length > 1e-5f ? this / length : zero;
-            }
-        }
-
         /// <summary>
         /// t is clamped to 0..1.
         /// </summary>
