@@ -182,11 +182,6 @@ namespace UnityEngine
             return found;
         }
 
-        public bool CompareTag(string tag)
-        {
-            return owner.CompareTag(tag);
-        }
-
         internal virtual Component Clone()
         {
             var copy = (Component)MemberwiseClone();
