@@ -59,6 +59,11 @@ public class MiniGameC : MiniGame
     public override void Update()
     {
         base.Update();
+        // A time-out has already sent the result and left the minigame.
+        if (minigameDurationCount <= 0)
+        {
+            return;
+        }
 
         Debug.Log(inputsToPress[currButton]);
 
@@ -72,17 +77,17 @@ public class MiniGameC : MiniGame
 
         else if (!arrowPressed)
         {
-            // Any nonzero axis before reaching the threshold counts as a wrong input, so drifting
-            // sticks can fail the game.
+            // Any other push past 0.9 counts as a wrong input; one wrong input ends the game once.
             for (int i = 0; i<2;i++)
             {
                 string checkAxis = (i == 0) ? "ArrowH" : "ArrowV";
                 checkAxis = checkAxis + ((int)module.Core.Player.Player + 1);
-                if (Input.GetAxis(checkAxis) > 0 || Input.GetAxis(checkAxis) < 0)
+                if (Input.GetAxis(checkAxis) > 0.9 || Input.GetAxis(checkAxis) < -0.9)
                 {
                     module.MinigameResult(false);
                     gameObject.SetActive(false);
                     ExitMinigame();
+                    break;
                 }
             }
         }

@@ -323,14 +323,15 @@ public class JobTests : Play
         {
             string shown = game.spritesRenderPattern[i].GetComponent<SpriteRenderer>().sprite.name;
             Assert.Equal(game.inputsToPress[i] == "ArrowH1" ? (game.directions[i] < 0 ? "ArrowLeft" : "ArrowRight") : (game.directions[i] < 0 ? "ArrowUp" : "ArrowDown"), shown);
-            Run("axis " + game.inputsToPress[i] + " " + game.directions[i], "frames 1", "axis " + game.inputsToPress[i] + " 0", "frames 1");
+            string axis = "axis " + game.inputsToPress[i] + " ";
+            Run(axis + (game.directions[i] < 0 ? "-" : "") + "0.5", "frames 1", axis + game.directions[i], "frames 1", axis + "0", "frames 1");
         }
         AssertRepaired(room + "/Core/ScrewDriverModule");
 
         room = LoadWithBreak(ModuleType.ScrewDriver);
         StartRepair(room + "/Core", "Screwdriver");
         game = Get<MiniGameC>(room + "/MiniGameC");
-        Run("axis " + game.inputsToPress[0] + " " + -game.directions[0], "frames 1");
+        Run("axis ArrowH1 " + -game.directions[0], "axis ArrowV1 " + -game.directions[0], "frames 1");
         AssertDestroyed(room + "/Core/ScrewDriverModule");
     }
 
@@ -424,6 +425,7 @@ public class JobTests : Play
     {
         Assert.False(Get<Module>(module).IsBreaking);
         Assert.True(Find(module + "/ModuleDestroyed").transform.GetChild(0).gameObject.activeSelf);
+        Assert.Equal(1, Find(module + "/ModuleDestroyed").transform.childCount);
         Assert.Contains("MinigameFail", Output);
         Assert.False(Get<PlayerController>("Player1").isInMinigame);
     }
