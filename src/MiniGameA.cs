@@ -42,6 +42,11 @@ public class MiniGameA : MiniGame
     public override void Update()
     {
         base.Update();
+        // A time-out has already sent the result and left the minigame.
+        if (minigameDurationCount <= 0)
+        {
+            return;
+        }
         if (Waiting)
         {
             // The button is chosen once per run; Waiting is never set true again until the next

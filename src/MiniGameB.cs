@@ -35,6 +35,11 @@ public class MiniGameB : MiniGame
     public override void Update()
     {
         base.Update();
+        // A time-out has already sent the result and left the minigame.
+        if (minigameDurationCount <= 0)
+        {
+            return;
+        }
         switch (direction)
         {
             case Direction.Left:
