@@ -14,8 +14,7 @@ public class AmbientSounds : MonoBehaviour
     float timer;
     void Start()
     {
-        float nextBoatAudioPlay = Random.Range(minRandomTime, maxRandomTime);
-        timer = nextBoatAudioPlay;
+        timer = Random.Range(minRandomTime, maxRandomTime);
         // Overwrites any inspector-assigned source with the one on this object.
         audioSource = transform.GetComponent<AudioSource>();
     }
@@ -27,8 +26,7 @@ public class AmbientSounds : MonoBehaviour
         if (timer <= 0)
         {
             PlayAudioFromList(ambientClips);
-            float nextBoatAudioPlay = Random.Range(minRandomTime, maxRandomTime);
-            timer = nextBoatAudioPlay;
+            timer = Random.Range(minRandomTime, maxRandomTime);
         }
     }
 

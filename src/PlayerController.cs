@@ -98,7 +98,6 @@ public class PlayerController : MonoBehaviour
 
     void Update()
     {
-        float speedY = rb2d.velocity.x;
         // After a standing jump, horizontal input only sets the direction held for the rest of the
         // air time; moveInJumpDirection keeps the last non-zero sign until landing clears it.
         if (VerticalJumpRoutine)
@@ -115,8 +114,6 @@ public class PlayerController : MonoBehaviour
                 speedX = Input.GetAxisRaw("Horizontal" + ((int)player + 1)) * Speed;
         }
             
-
-        float temp = 0;
 
         // isJumping blocks a second jump until a Ground collision clears it, unless InfiniteJumps
         // is set.

@@ -51,8 +51,6 @@ public class ThrowScript : MonoBehaviour
     void CatchObj()
     {
         float dist = float.MaxValue;
-        int index = -1;
-        bool check = false;
         NearestTool = null;
         for (int i = 0; i < tools.Length; ++i)
         {
@@ -60,12 +58,10 @@ public class ThrowScript : MonoBehaviour
             float tempDist = Vector3.Distance(o.transform.position, this.transform.position);
             if (tempDist < CatchDistance && o.activeInHierarchy) //Piu vicino della distanza minima di cattura?
             {
-                check = true;
                 //Controllo quale degli attrezzi e` il piu vicino
                 if (dist > tempDist)
                 {
                     dist = tempDist;
-                    index = i;
                     NearestTool = o;
                 }
             }
