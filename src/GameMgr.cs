@@ -55,7 +55,7 @@ public class GameMgr : MonoBehaviour
         breakingTime = BreakingTimeDefault;
         DestroyedCores = 0;
         //tools instantiation
-        for(int i = 0; i < 3; i++)
+        for(int i = 0; i < (int)ToolType.Last; i++)
         {
             GameObject tool = Instantiate(ToolPrefab);
             // One tool per ToolType value 0, 1 and 2.
