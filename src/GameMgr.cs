@@ -148,10 +148,10 @@ public class GameMgr : MonoBehaviour
         // No core left to break when all remaining ones are already breaking or destroyed.
         if (Cores.Count == 0)
             return;
-        int core = Random.Range(0, Cores.Count);
-        Cores[core].Break();
-        BreakingCores.Add(Cores[core]);
-        Cores.Remove(Cores[core]);
+        int coreIndex = Random.Range(0, Cores.Count);
+        Cores[coreIndex].Break();
+        BreakingCores.Add(Cores[coreIndex]);
+        Cores.Remove(Cores[coreIndex]);
     }
 
     public void RepairCore(Core core)
